@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Item{
+    [CreateAssetMenu(menuName = "Item/Create ItemData")]
+    public class ItemData : ScriptableObject
+    {
+        public int itemCode;
+        public Sprite image;
+        public string itemName = "None";
+    }
+}

@@ -1,0 +1,8 @@
+namespace Player{
+    public enum Direction{
+        North,
+        East,
+        Sourth,
+        West
+    }
+}

@@ -1,0 +1,6 @@
+namespace Stage{
+    public enum StageMode{
+        Real,
+        Yomi
+    }
+}
