@@ -18,7 +18,7 @@ namespace Item
             this.image = image;
         }
 
-        public KeyItem(ItemData itemData) : this(itemData.itemCode, itemData.name, itemData.image){}
+        public KeyItem(ItemData itemData) : this(itemData.itemCode, itemData.itemName, itemData.image){}
 
         /// <summary>
         /// 同じかどうかを判断するメソッド(アプリケーション内でユニークであることを想定している)

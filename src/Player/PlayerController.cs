@@ -5,14 +5,6 @@ using UnityEngine;
 
 namespace Player
 {
-    public enum Direction
-    {
-        North,
-        East,
-        Sourth,
-        West
-    }
-
     public class PlayerController : MonoBehaviour
     {
         public static PlayerController Instance { get; private set; }

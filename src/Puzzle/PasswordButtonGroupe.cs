@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace Puzzle
 {
-    public class PasswordButtonGroupe : MonoBehaviour
+    public class PasswordButtonGroupe : PuzzleBase
     {
         [SerializeField] private List<PasswordButton> buttons;
         [SerializeField] private List<string> wordList;
@@ -21,6 +21,14 @@ namespace Puzzle
         public bool IsSuccess()
         {
             return password.Equals(GetPass());
+        }
+        protected override void PuzzleUpdate()
+        {
+            if (IsSuccess()) isCleared = true;
+        }
+        public override bool IsCleared()
+        {
+            return isCleared;
         }
         public string GetPass()
         {
