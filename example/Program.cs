@@ -75,7 +75,11 @@ public class Game
         itemUse = new GameObject("UseButton").AddComponent<ItemUseTest>().Set("itemData", key);
 
         var puzzle = new GameObject("PasswordPuzzle");
-        for (var i = 1; i <= 3; i++) passwordButtons.Add(Part<PasswordButton>($"PasswordButton{i}", puzzle).Set("wordText", puzzle.transform.GetChild(i - 1).gameObject.AddComponent<Text>()));
+        for (var i = 1; i <= 3; i++)
+        {
+            var wordText = Part<Text>($"PasswordButton{i}", puzzle);
+            passwordButtons.Add(wordText.gameObject.AddComponent<PasswordButton>().Set("wordText", wordText));
+        }
         var groupe = puzzle.AddComponent<PasswordButtonGroupe>().Set("buttons", passwordButtons).Set("wordList", new List<string> { "ねこ", "いぬ", "とり" })
             .Set("password", "210").Set("puzzleAvailabileNode", nodes[2]);
         puzzle.AddComponent<PuzzleManager>().Set("puzzleBase", groupe).Set("rewardItem", medal);

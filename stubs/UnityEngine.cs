@@ -22,7 +22,7 @@ namespace UnityEngine
             {
                 for (var type = pair.Key.GetType(); type != typeof(Component); type = type.BaseType)
                 {
-                    foreach (var field in type.GetFields(Engine.Fields))
+                    foreach (var field in type.GetFields(Engine.Members))
                     {
                         var value = field.GetValue(pair.Key);
                         field.SetValue(pair.Value, value is Object part && map.TryGetValue(part, out var copied) ? copied : value);
@@ -291,7 +291,7 @@ namespace UnityEngine
     /// The stand-in's own part: what Unity's player loop and scene loading do.
     public static class Engine
     {
-        internal const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         /// One frame: new components' OnValidate and Awake, then Start, then Update, then the coroutines.
@@ -322,7 +322,7 @@ namespace UnityEngine
         {
             for (var type = target.GetType(); ; type = type.BaseType)
             {
-                var info = type.GetField(field, Fields);
+                var info = type.GetField(field, Members);
                 if (info != null)
                 {
                     info.SetValue(target, value);
@@ -336,7 +336,7 @@ namespace UnityEngine
             if (!component.gameObject.activeInHierarchy) return;
             for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
             {
-                var found = type.GetMethod(method, Fields);
+                var found = type.GetMethod(method, Members);
                 if (found != null)
                 {
                     found.Invoke(component, null);
