@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Endroll;
 using Item;
 using Player;
 using Scenario;
@@ -201,8 +203,11 @@ public class GameTests
         Assert.Equal((1080f, 1f), (roll.transform.position.y, roll.bgm.volume));
         Engine.Frame(1);
         Assert.Equal(0.5f, roll.bgm.volume, 3);
+        var sceneChange = typeof(ViewEndroll).GetField("endRollCoroutine", BindingFlags.NonPublic | BindingFlags.Instance);
+        var started = sceneChange.GetValue(roll);
         for (var second = 0; second < 4; second++) Engine.Frame(1);
         Assert.Equal(0, roll.bgm.volume);
+        Assert.Same(started, sceneChange.GetValue(roll));
         Assert.True(roll != null);
         Assert.Equal("SceneManager.LoadScene: Title", Output(() => Engine.Frame(1)).Trim());
         Assert.True(roll == null);

@@ -46,7 +46,10 @@ namespace Endroll
             if (this.isStopEndroll)
             {
                 this.FadeOut();
-                this.endRollCoroutine = StartCoroutine(this.GoToNextScene());
+                if (this.endRollCoroutine == null)
+                {
+                    this.endRollCoroutine = StartCoroutine(this.GoToNextScene());
+                }
             }
             else
             {
