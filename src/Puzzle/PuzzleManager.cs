@@ -7,14 +7,14 @@ namespace Puzzle
     {
         [SerializeField] private PuzzleBase puzzleBase;
         [SerializeField] private ItemData rewardItem;
-        bool flag;
+        bool isRewarded;
 
         private void Update()
         {
-            if (flag) return;
+            if (isRewarded) return;
             if (!puzzleBase.IsCleared()) return;
 
-            flag = true;
+            isRewarded = true;
             ItemPanelManager.Instance.AddItem(rewardItem);
         }
     }
