@@ -76,12 +76,10 @@ namespace Endroll
 
         public void FadeOut()
         {
-            float bgmLimitTime = this.bgm.volume;
-
             if (this.IsFadeOut)
             {
                 //フェードアウト
-                this.bgm.volume = (float)(bgmLimitTime - 0.5f * Time.deltaTime);
+                this.bgm.volume = this.bgm.volume - 0.5f * Time.deltaTime;
                 if (this.bgm.volume == 0.0f)
                 {
                     this.IsFadeOut = false;
