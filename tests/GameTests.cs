@@ -54,7 +54,7 @@ public class GameTests
     {
         var game = Play(new Game(), "left");
         Assert.Equal("", Output(() => game.Do("straight")));
-        Assert.False(game.player.IsMoveing);
+        Assert.False(game.player.IsMoving);
         Assert.Equal(game.nodes[0], game.player.currentNode);
     }
 

@@ -15,7 +15,7 @@ namespace Player
         [SerializeField] private float moveTime = 0.5f;
         [SerializeField] private AnimationCurve moveCurve;
 
-        public bool IsMoveing { get; private set; }
+        public bool IsMoving { get; private set; }
 
         AudioSource audioSource;
         [SerializeField] private AudioClip ashioto;
@@ -39,7 +39,7 @@ namespace Player
 
         public void MovePosition()
         {
-            if (IsMoveing) return;
+            if (IsMoving) return;
             switch (direction)
             {
                 case Direction.North:
@@ -68,7 +68,7 @@ namespace Player
         }
         public void TurnRight()
         {
-            if (IsMoveing) return;
+            if (IsMoving) return;
             if (direction == Direction.West)
             {
                 direction = Direction.North;
@@ -82,7 +82,7 @@ namespace Player
         }
         public void TurnLeft()
         {
-            if (IsMoveing) return;
+            if (IsMoving) return;
             if (direction == Direction.North)
             {
                 direction = Direction.West;
@@ -98,7 +98,7 @@ namespace Player
 
         IEnumerator MoveCoroutine(Vector3 target)
         {
-            IsMoveing = true;
+            IsMoving = true;
             var startPos = transform.position;
             float t = 0;
             while (t <= 1)
@@ -108,12 +108,12 @@ namespace Player
                 t += Time.deltaTime / moveTime;
             }
             transform.position = target;
-            IsMoveing = false;
+            IsMoving = false;
         }
         IEnumerator TurnCoroutine(Quaternion target)
         {
 
-            IsMoveing = true;
+            IsMoving = true;
             var startRot = transform.rotation;
             target = startRot * target;
             float t = 0;
@@ -125,7 +125,7 @@ namespace Player
             }
             transform.rotation = target;
 
-            IsMoveing = false;
+            IsMoving = false;
         }
 
     }

@@ -25,14 +25,14 @@ namespace Player
         {
             if (isEnable)
             {
-                if (PlayerController.Instance.IsMoveing || Scenario.ScenarioManager.Instance.IsPlayingScenario)
+                if (PlayerController.Instance.IsMoving || Scenario.ScenarioManager.Instance.IsPlayingScenario)
                 {
                     DisableButtons();
                 }
             }
             else
             {
-                if (!PlayerController.Instance.IsMoveing && !Scenario.ScenarioManager.Instance.IsPlayingScenario)
+                if (!PlayerController.Instance.IsMoving && !Scenario.ScenarioManager.Instance.IsPlayingScenario)
                 {
                     EnableButtons();
                 }

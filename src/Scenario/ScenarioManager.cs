@@ -59,7 +59,7 @@ namespace Scenario
         {
             IsPlayingScenario = true;
             //プレイヤーが止まってからネコをカメラに向けて出す
-            while (PlayerController.Instance.IsMoveing)
+            while (PlayerController.Instance.IsMoving)
             {
                 yield return null;
             }
