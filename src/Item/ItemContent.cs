@@ -10,14 +10,14 @@ namespace Item
         [SerializeField] private Image itemImage;
         [SerializeField] private Image baseImage;
 
-        private Color defalultColor;
+        private Color defaultColor;
         [SerializeField] private Color selectedColor;
 
         ItemStack itemStack;
 
         private void Awake()
         {
-            defalultColor = baseImage.color;
+            defaultColor = baseImage.color;
         }
 
         public void SetItemStack(ItemStack itemStack)
@@ -40,7 +40,7 @@ namespace Item
             if(this.itemStack.item.Equals(ItemPanelManager.Instance.NowSelectedItem)){
                 this.baseImage.color = this.selectedColor;
             }else{
-                this.baseImage.color = this.defalultColor;
+                this.baseImage.color = this.defaultColor;
             }
         }
 
