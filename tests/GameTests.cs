@@ -198,9 +198,9 @@ public class GameTests
         var output = Output(() => Engine.Frame(1));
         Assert.Equal($"AudioSource.Play: {kind} music", output.Trim());
         Assert.Equal($"{kind} background", roll.backGround.sprite.name);
-        Assert.Equal(0.2f * 1080, roll.transform.position.y, 1);
+        Assert.Equal(0.2f * Screen.height, roll.transform.position.y, 1);
         for (var second = 0; second < 5; second++) Engine.Frame(1);
-        Assert.Equal((1080f, 1f), (roll.transform.position.y, roll.bgm.volume));
+        Assert.Equal((Screen.height, 1f), (roll.transform.position.y, roll.bgm.volume));
         Engine.Frame(1);
         Assert.Equal(0.5f, roll.bgm.volume, 3);
         var sceneChange = typeof(ViewEndroll).GetField("endRollCoroutine", BindingFlags.NonPublic | BindingFlags.Instance);
